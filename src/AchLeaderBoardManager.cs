@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so attaching it adds no runtime behaviour.
+/// </summary>
+public class AchLeaderBoardManager : MonoBehaviour
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Numbering starts at 1, unlike the other plugin enums here.
+/// </summary>
+public enum GADBannerSize
+{
+	BANNER = 1,
+	SMART_BANNER = 2,
+	FULL_BANNER = 3,
+	LEADERBOARD = 4,
+	MEDIUM_RECTANGLE = 5
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Values run opposite to declaration order: Female is 0, Unknown 2.
+/// </summary>
+public enum GoogleGenger
+{
+	Unknown = 2,
+	Male = 1,
+	Female = 0
+}
