@@ -127,13 +127,13 @@ public class Scene : MonoBehaviour {
 			}
 			else
 			{
-				PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_YOUCAMEBACK, 1.0f);
+				PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_YOUCAMEBACK, 1);
 			}
 		}
 
 		if (Application.loadedLevelName == "HelpScene")
 		{
-			  PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_INSTRUCTIONS, 1.0f);
+			  PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_INSTRUCTIONS, 1);
 		}
 
 		// Menu and help scenes stop here and never build sections or count a play; Update returns

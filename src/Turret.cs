@@ -172,12 +172,13 @@ public class Turret : MonoBehaviour
 		if(_flying)
 		{
 			PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_INHOVER);
-			// The +1 adds this kill to the returned value. ACH_TURRETS unlocks once the sum passes
-			// 50, and ACH_INTHESKY once it passes 10.
+			// The +1 adds this kill to the saved count, which is then saved. ACH_TURRETS unlocks
+			// once the sum passes 50, and ACH_INTHESKY once it passes 10.
 			if(PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS) + 1 > 50)
 			{
 				PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_TURRETS);
 			}
+			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_TURRETS, 1);
 		}
 		else
 		{
@@ -186,6 +187,7 @@ public class Turret : MonoBehaviour
 			{
 				PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_INTHESKY);
 			}
+			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_INTHESKY, 1);
 		}
 
 		_myAudiosource.PlayOneShot(_destroySound1);
