@@ -64,9 +64,13 @@ public abstract class GameTest : IDisposable
 		PlayServiceManager.GAMECENTERNAME = null;
 	}
 
+	/// <summary>
+	/// No script may have thrown during the test.
+	/// </summary>
 	public void Dispose()
 	{
 		File.Delete(prefs);
+		Assert.Empty(Engine.errors);
 	}
 
 	protected Scene scene { get { return level.scene; } }
@@ -85,10 +89,13 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Lights every beam and clears blockers and turrets, so that only what a test does hurts.
+	/// Lights every beam and clears blockers, turrets and pickups, so that only what a test does
+	/// changes health and fuel.
 	/// </summary>
 	protected void SafeTunnel()
 	{
+		foreach (Collectable pickup in All<Collectable>())
+			UnityEngine.Object.Destroy(pickup.gameObject);
 		foreach (BeamState beam in All<BeamState>())
 			beam._beamOn = true;
 		foreach (Collider c in All<Collider>().Where(c => c.tag == "Blocker"))

@@ -1,0 +1,66 @@
+using UnityEngine;
+using Xunit;
+
+public class SceneTests : GameTest
+{
+	[Fact]
+	public void DifficultyRisesPastEachDistanceThreshold()
+	{
+		Run();
+		SafeTunnel();
+		foreach (var (distance, difficulty) in new[] { (2500f, 1), (2501f, 2), (5001f, 3), (7501f, 4), (12501f, 5) })
+		{
+			scene._distanceTraveled = distance;
+			level.Step();
+			Assert.Equal(difficulty, GameState.GetDifficulty());
+		}
+	}
+
+	[Fact]
+	public void DistanceAchievementsUnlockAndAHitRestartsTheDamageFreeDistance()
+	{
+		Run();
+		SafeTunnel();
+		scene._distanceTraveled = 25001;
+		scene._distanceNoDamage = 5000;
+		level.Step();
+		Assert.Contains("achievement_notbad", GooglePlayManager.instance.achievements);
+		Assert.Contains("achievement_impossible", GooglePlayManager.instance.achievements);
+		Assert.Contains("achievement_noproblem", GooglePlayManager.instance.achievements);
+
+		Spawn("Prefabs/Fullblock_Prefab", player.transform.position, player.transform.rotation);
+		level.Step();
+		Assert.True(scene._distanceNoDamage < 1);
+	}
+
+	[Fact]
+	public void ASectionIsReplacedOnlyOnceItPassesItsEnd()
+	{
+		Run();
+		SafeTunnel();
+		level.Wait(1.2f);
+		GameObject first = scene._setups[0];
+		first.transform.position = new Vector3(0, 0, -349.3f);
+		level.Step();
+		Assert.True(first);
+		level.Step();
+		Assert.False(first);
+		Assert.Equal(3, scene._setups.Count);
+		Assert.Equal(scene._setups[1].transform.position.z + 320, scene._setups[2].transform.position.z, 1);
+		Assert.True(scene.SpawnDelay());
+	}
+
+	[Fact]
+	public void EveryFifthPlayEndsWithAnInterstitial()
+	{
+		level = Level.Load("StartScreen");
+		level.Step();
+		PlayerPrefs.SetInt("PlayCount", 4);
+		PlayerPrefs.Save();
+		Run();
+		level.Command("D");
+		level.PlayToGameOver(10);
+		Assert.Equal(new[] { "banner hidden", "interstitial shown" }, ManageAdMob.requests);
+		Assert.Contains("achievement_interstitial", GooglePlayManager.instance.achievements);
+	}
+}
