@@ -12,12 +12,10 @@ public enum LogLevel
 
 public class CEvent
 {
-	public string name;
 	public object data;
 
-	public CEvent(string name, object data)
+	public CEvent(object data)
 	{
-		this.name = name;
 		this.data = data;
 	}
 }
@@ -61,7 +59,7 @@ public class EventDispatcher
 			if (handler is EventHandlerFunction plain)
 				plain();
 			else
-				((DataEventHandlerFunction)handler)(new CEvent(eventName, data));
+				((DataEventHandlerFunction)handler)(new CEvent(data));
 		}
 	}
 }
@@ -74,7 +72,6 @@ public class GooglePlayResult
 
 public class GooglePlayer
 {
-	public string playerId;
 	public string name;
 }
 
@@ -82,6 +79,9 @@ public class GooglePlayConnection : EventDispatcher
 {
 	public static GooglePlayConnection instance { get; private set; } = new GooglePlayConnection();
 	public static GPConnectionState state { get; private set; } = GPConnectionState.STATE_UNCONFIGURED;
+	/// <summary>
+	/// Here the plug-in is a plain object that is never torn down.
+	/// </summary>
 	public static bool IsDestroyed { get { return false; } }
 
 	/// <summary>
@@ -110,6 +110,9 @@ public class GooglePlayConnection : EventDispatcher
 public class GooglePlayManager : EventDispatcher
 {
 	public static GooglePlayManager instance { get; private set; } = new GooglePlayManager();
+	/// <summary>
+	/// Here the plug-in is a plain object that is never torn down.
+	/// </summary>
 	public static bool IsDestroyed { get { return false; } }
 
 	/// <summary>
@@ -133,7 +136,7 @@ public class GooglePlayManager : EventDispatcher
 	{
 		var result = new GooglePlayResult { isSuccess = Connected && signedInPlayer != null };
 		if (result.isSuccess)
-			player = new GooglePlayer { playerId = "g" + signedInPlayer.ToLowerInvariant(), name = signedInPlayer };
+			player = new GooglePlayer { name = signedInPlayer };
 		else
 			result.message = "no player signed in";
 		dispatch("player_loaded", result);
@@ -172,6 +175,9 @@ public class IOSNative
 {
 	public static readonly IOSNative instance = new IOSNative();
 
+	/// <summary>
+	/// The native side needs no setting up without a device.
+	/// </summary>
 	public void Init()
 	{
 	}

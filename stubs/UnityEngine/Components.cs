@@ -102,11 +102,6 @@ namespace UnityEngine
 				}
 				return _material;
 			}
-			set
-			{
-				_material = value;
-				_ownMaterial = true;
-			}
 		}
 
 		internal override Component CopyEngineComponent()
@@ -124,37 +119,34 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public bool useGravity = true;
 	}
 
 	/// <summary>
-	/// Records the clips it is asked to play.
+	/// Records what it is asked to do, such as "Play Ship_Hit".
 	/// </summary>
 	public class Animation : Behaviour
 	{
-		public List<string> played = new List<string>();
-		public string current { get; private set; }
+		public List<string> calls = new List<string>();
 
 		public void Play(string animationName)
 		{
-			current = animationName;
-			played.Add(animationName);
+			calls.Add("Play " + animationName);
 		}
 
 		public void Stop()
 		{
-			current = null;
+			calls.Add("Stop");
 		}
 
 		public void PlayQueued(string animationName)
 		{
-			played.Add(animationName);
+			calls.Add("PlayQueued " + animationName);
 		}
 
 		internal override Component CopyEngineComponent()
 		{
 			var copy = (Animation)base.CopyEngineComponent();
-			copy.played = new List<string>();
+			copy.calls = new List<string>();
 			return copy;
 		}
 	}
@@ -165,7 +157,6 @@ namespace UnityEngine
 	/// </summary>
 	public class Collider : Component
 	{
-		public bool enabled = true;
 		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
 	}

@@ -45,11 +45,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name;
-		}
-
 		public static Object Instantiate(Object original)
 		{
 			GameObject source = AsGameObject(original);

@@ -116,6 +116,15 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// What the highscore server holds, as JSON.
+	/// </summary>
+	protected static string AllScores()
+	{
+		using (var client = new System.Net.Http.HttpClient())
+			return client.GetStringAsync("http://db.scoreboard.example/p4/br/highscore.php?limit=1000").Result;
+	}
+
+	/// <summary>
 	/// Steps frames, letting web requests finish, until nothing waits on one.
 	/// </summary>
 	protected void FinishRequests()

@@ -247,11 +247,7 @@ public class JobTests : GameTest
 
 		level.Command("D");
 		level.PlayToGameOver(10);
-		int distance = (int)scene.GetDistanceTraveled();
-		level.highscores.GetJSONObject();
-		FinishRequests();
-		Assert.Contains("Cleo", SaveGameManager.GetNamesTable().Split(' '));
-		Assert.Contains(distance.ToString(), SaveGameManager.GetHighScores().Split(' '));
+		Assert.Contains("{\"name\":\"Cleo\",\"score\":" + (int)scene.GetDistanceTraveled() + "}", AllScores());
 	}
 
 	[Fact]

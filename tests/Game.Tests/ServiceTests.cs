@@ -103,4 +103,13 @@ public class ServiceTests : GameTest
 		Assert.Equal("500 750 1000 1250 1500 1750 2000 2250 2500 3000", SaveGameManager.GetHighScores());
 		Assert.Contains("WWW Error: ", output.ToString());
 	}
+
+	[Fact]
+	public void AScorePostedWithoutANameIsAnonymous()
+	{
+		Run();
+		level.highscores.PostJSONObject(null, null, "4242", "1");
+		FinishRequests();
+		Assert.Contains("{\"name\":\"Anonymous\",\"score\":4242}", AllScores());
+	}
 }
