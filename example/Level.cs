@@ -372,6 +372,7 @@ public class Level
 	/// </summary>
 	public static IEnumerable<string> ServiceRecords()
 	{
+		yield return "Play services player: " + PlayServiceManager.GAMECENTERNAME;
 		yield return "Google Play achievements: " + string.Join(", ", GooglePlayManager.instance.achievements.OrderBy(a => a));
 		yield return "Google Play leaderboards: " + string.Join(", ", GooglePlayManager.instance.scores.OrderBy(s => s.Key).Select(s => s.Key + " " + s.Value));
 		yield return "Game Center achievements: " + string.Join(", ", GameCenterManager.achievements.OrderBy(a => a.Key).Select(a => a.Key + " " + a.Value + "%"));

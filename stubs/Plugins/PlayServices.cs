@@ -139,6 +139,7 @@ public class GooglePlayManager : EventDispatcher
 			player = new GooglePlayer { name = signedInPlayer };
 		else
 			result.message = "no player signed in";
+		Debug.Log("Google Play: player load " + (result.isSuccess ? "done: " + player.name : "failed: " + result.message));
 		dispatch("player_loaded", result);
 	}
 
