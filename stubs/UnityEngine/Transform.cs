@@ -101,12 +101,12 @@ namespace UnityEngine
 			position += relativeTo == Space.Self ? rotation * translation : translation;
 		}
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		/// <summary>
+		/// Turns about the object's own axes.
+		/// </summary>
+		public void Rotate(Vector3 eulerAngles)
 		{
-			if (relativeTo == Space.Self)
-				localRotation = localRotation * Quaternion.Euler(eulerAngles);
-			else
-				rotation = Quaternion.Euler(eulerAngles) * rotation;
+			localRotation = localRotation * Quaternion.Euler(eulerAngles);
 		}
 
 		public IEnumerator GetEnumerator()

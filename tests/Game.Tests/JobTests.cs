@@ -280,8 +280,12 @@ public class JobTests : GameTest
 		PlayServiceManager.LB_UpdateLeaderBoardIncremental(PlayServiceManager.TOTALDISTANCE, 200);
 		Assert.Equal(300, GooglePlayManager.instance.scores["leaderboard_distance"]);
 		Assert.Equal(500, GooglePlayManager.instance.scores["leaderboard_totaldistance"]);
-		PlayServiceManager.ShowLeaderBoard();
+		var output = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
 		PlayServiceManager.ShowLeaderBoard(PlayServiceManager.DISTANCE);
+		System.Console.SetOut(console);
+		Assert.Contains("leaderboard leaderboard_distance best 300", output.ToString());
 	}
 
 	[Fact]
