@@ -229,6 +229,7 @@ public class Scene : MonoBehaviour {
 			return;
 
 		MovePlayerToStart();
+		StartMovingCamera();
 		FadeGradient();
 		
 		if (!_start)
@@ -500,7 +501,7 @@ public class Scene : MonoBehaviour {
 	{
 		// True once more than the three initial sections exist, meaning at least one section has
 		// been recycled.
-		if (_setupsCount > 2)
+		if (_setupsCount > 3)
 		{
 			return true;
 		}

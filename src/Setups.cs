@@ -732,9 +732,9 @@ public class Setups : MonoBehaviour {
                     }
                 }
 
-                // Starts at 1 and stops one short of the end, so the last row never gets a sign,
-                // and row 0 is only compared as the "current" row from 1 on.
-                for (int i = 1; i < list2.Count - 1; i++) {
+                // Compares each row with the next, from row 0 on, so a lit lane that goes dark
+                // at row 1 gets its sign too.
+                for (int i = 0; i < list2.Count - 1; i++) {
 
                     BeamState currentbeamstate = list2[i].GetComponent<BeamState>();
                     BeamState nextbeamstate = list2[i + 1].GetComponent<BeamState>();
@@ -1027,6 +1027,9 @@ public class Setups : MonoBehaviour {
                         GameObject ccol4 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
                         PositionCollectables(ccol4, new Vector3(0, 5, 5));
 
+                        GameObject ccol6 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
+                        PositionCollectables(ccol6, new Vector3(0, 5, 10));
+
                         GameObject ccol5 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
                         PositionCollectables(ccol5, new Vector3(0, 5, 15));
 
@@ -1044,6 +1047,9 @@ public class Setups : MonoBehaviour {
                         //add coinpick and reposition
                         GameObject ccol8 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
                         PositionCollectables(ccol8, new Vector3(0, 0, 5));
+
+                        GameObject ccol10 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
+                        PositionCollectables(ccol10, new Vector3(0, 0, 10));
 
                         GameObject ccol9 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
                         PositionCollectables(ccol9, new Vector3(0, 0, 15));

@@ -172,22 +172,22 @@ public class Turret : MonoBehaviour
 		if(_flying)
 		{
 			PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_INHOVER);
-			// The +1 adds this kill to the saved count, which is then saved. ACH_TURRETS unlocks
-			// once the sum passes 50, and ACH_INTHESKY once it passes 10.
-			if(PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS) + 1 > 50)
-			{
-				PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_TURRETS);
-			}
-			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_TURRETS, 1);
-		}
-		else
-		{
-			PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_PEWPEWPEW);
+			// The +1 adds this kill to the saved count, which is then saved. Flying kills unlock
+			// ACH_INTHESKY once the sum passes 10, ground kills ACH_TURRETS once it passes 50.
 			if(PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_INTHESKY) + 1 > 10)
 			{
 				PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_INTHESKY);
 			}
 			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_INTHESKY, 1);
+		}
+		else
+		{
+			PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_PEWPEWPEW);
+			if(PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS) + 1 > 50)
+			{
+				PlayServiceManager.UnlockAchievement(PlayServiceManager.ACH_TURRETS);
+			}
+			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_TURRETS, 1);
 		}
 
 		_myAudiosource.PlayOneShot(_destroySound1);

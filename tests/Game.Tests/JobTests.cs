@@ -72,10 +72,14 @@ public class JobTests : GameTest
 		Assert.NotEmpty(All<Collectable>());
 		Assert.Empty(All<Turret>());
 
-		GameState.SetDifficulty(4);
+		scene._distanceTraveled = 7501;
 		for (int i = 0; i < 12; i++)
-			Object.Instantiate(scene._spawnSetups[0], new Vector3(0, 0, 2000 + i * 320), Quaternion.identity);
+		{
+			scene._setups[0].transform.position = new Vector3(0, 0, -351);
+			level.Step();
+		}
 		level.Step();
+		Assert.Equal(4, GameState.GetDifficulty());
 		Assert.Contains(All<Turret>(), t => !t._flying);
 		Assert.Contains(All<Collider>(), c => c.tag == "Blocker");
 		Assert.NotEmpty(scene._flyingTurrets);
@@ -159,7 +163,7 @@ public class JobTests : GameTest
 		level.Wait(0.5f);
 		Assert.False(turret);
 		Assert.Equal(1, scene.GetTurretsDestroyedCount());
-		Assert.Equal(1, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_INTHESKY));
+		Assert.Equal(1, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS));
 		Assert.Contains("achievement_pewpewpew", GooglePlayManager.instance.achievements);
 		Assert.Equal(2, All<Shrapnel>().Length);
 	}

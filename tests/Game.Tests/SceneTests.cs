@@ -34,6 +34,23 @@ public class SceneTests : GameTest
 	}
 
 	[Fact]
+	public void TheFirstThreeSectionsGetNoEnemiesAndTheCameraComesDown()
+	{
+		level = Level.Load("Game");
+		level.Step();
+		Assert.Equal(new Vector3(0, 20, 20), Camera.main.transform.position);
+		GameState.SetDifficulty(4);
+		level.Step();
+		Assert.Empty(All<Turret>());
+		Assert.DoesNotContain(All<Collider>(), c => c.tag == "Blocker");
+		Assert.Empty(scene._flyingTurrets);
+
+		level.PressStart();
+		level.Wait(13);
+		Assert.Equal(new Vector3(0, 0, -12), Camera.main.transform.position);
+	}
+
+	[Fact]
 	public void ASectionIsReplacedOnlyOnceItPassesItsEnd()
 	{
 		Run();

@@ -74,6 +74,29 @@ public class SetupsTests : GameTest
 	}
 
 	[Fact]
+	public void ALitWallThatGoesDarkAtRowOneGetsASign()
+	{
+		Run();
+		Setups setups = Build(Setups.TunnelType.SpiralCounterClockwise, 0, 1);
+		Transform[] rows = setups.transform.Cast<Transform>().ToArray();
+		Transform first = rows[0].Cast<Transform>().Single(w => w.GetComponent<BeamState>()._beamOn);
+		Assert.NotNull(rows[1].FindChild(first.name).FindChild("Sign_Prefab(Clone)"));
+	}
+
+	[Fact]
+	public void TriplesLayThreeCoinsInALine()
+	{
+		Run();
+		for (int i = 0; i < 12; i++)
+			Object.Instantiate(scene._spawnSetups[0], new Vector3(0, 0, 2000 + i * 320), Quaternion.identity);
+		level.Step();
+		var layouts = All<BeamState>().Select(wall => string.Join(" ", wall.transform.Cast<Transform>()
+			.Where(c => c.name == "Collectable_Prefab(Clone)").Select(c => System.Math.Round(c.localPosition.y) + "/" + System.Math.Round(c.localPosition.z)).OrderBy(p => p))).ToList();
+		Assert.Contains("0/10 0/15 0/5", layouts);
+		Assert.Contains("5/10 5/15 5/5", layouts);
+	}
+
+	[Fact]
 	public void TheLastRowIsRecordedAndTheNextSectionStartsFromIt()
 	{
 		Run();

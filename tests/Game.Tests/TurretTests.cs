@@ -37,20 +37,20 @@ public class TurretTests : GameTest
 	{
 		Run();
 		SafeTunnel();
-		SaveGameManager.SetAchSavedData(PlayServiceManager.ACH_INTHESKY._id, 10);
+		SaveGameManager.SetAchSavedData(PlayServiceManager.ACH_TURRETS._id, 50);
 		ShootAt(Spawn("Prefabs/TurretParent", new Vector3(0, -5, 200), Quaternion.identity));
-		Assert.Equal(11, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_INTHESKY));
-		Assert.Contains("achievement_inthesky", GooglePlayManager.instance.achievements);
+		Assert.Equal(51, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS));
+		Assert.Contains("achievement_turrets", GooglePlayManager.instance.achievements);
 
-		SaveGameManager.SetAchSavedData(PlayServiceManager.ACH_TURRETS._id, 49);
+		SaveGameManager.SetAchSavedData(PlayServiceManager.ACH_INTHESKY._id, 9);
 		scene.SpawnFlyingTurret(Scene.FlyingSpawnLocations.Left, false);
 		GameObject flying = scene._flyingTurrets.Last();
 		level.Step();
 		ShootAt(flying);
 		Assert.False(flying);
 		Assert.Empty(scene._flyingTurrets);
-		Assert.Equal(50, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS));
-		Assert.DoesNotContain("achievement_turrets", GooglePlayManager.instance.achievements);
+		Assert.Equal(10, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_INTHESKY));
+		Assert.DoesNotContain("achievement_inthesky", GooglePlayManager.instance.achievements);
 		Assert.Contains("achievement_inhover", GooglePlayManager.instance.achievements);
 		Assert.Equal(2, scene.GetTurretsDestroyedCount());
 	}
