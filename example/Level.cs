@@ -23,7 +23,7 @@ public class Level
 	/// Starts the program at a level: the engine and the services begin afresh, with the given
 	/// platform, the player signed in to the play services and the Facebook user, if any.
 	/// </summary>
-	public static Level Load(string name, RuntimePlatform platform = RuntimePlatform.Android, string player = null, string facebook = null)
+	public static Level Load(string name, RuntimePlatform platform = RuntimePlatform.Android, string player = null, string facebook = null, string facebookLogin = null)
 	{
 		Engine.Reset();
 		GooglePlayConnection.Reset();
@@ -34,6 +34,7 @@ public class Level
 		GooglePlayManager.signedInPlayer = player;
 		GameCenterManager.signedInPlayer = player;
 		FB.SignIn(facebook == null ? null : facebook.ToLowerInvariant(), facebook);
+		FB.AddAccount(facebookLogin == null ? null : facebookLogin.ToLowerInvariant(), facebookLogin);
 
 		var level = new Level();
 		Engine.Load(name, () => level.Build(name));

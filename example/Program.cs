@@ -1,4 +1,5 @@
 // The start: dotnet run --project example -- [LEVEL] [--platform NAME] [--player NAME] [--facebook NAME]
+// [--facebook-login NAME]
 // Loads the level, runs its frames and, in the Game level, presses start and reads one command a
 // line from standard input (see Level.Command), printing a status line after each; at the end of
 // input the run plays on to game over.
@@ -9,7 +10,7 @@ public static class Program
 {
 	public static int Main(string[] args)
 	{
-		string levelName = "Game", player = null, facebook = null;
+		string levelName = "Game", player = null, facebook = null, facebookLogin = null;
 		RuntimePlatform platform = RuntimePlatform.Android;
 		for (int i = 0; i < args.Length; i++)
 		{
@@ -18,6 +19,7 @@ public static class Program
 			case "--platform": platform = Enum.Parse<RuntimePlatform>(args[++i]); break;
 			case "--player": player = args[++i]; break;
 			case "--facebook": facebook = args[++i]; break;
+			case "--facebook-login": facebookLogin = args[++i]; break;
 			default: levelName = args[i]; break;
 			}
 		}
@@ -30,7 +32,7 @@ public static class Program
 		Environment.SetEnvironmentVariable("HTTP_PROXY", proxy);
 		Environment.SetEnvironmentVariable("http_proxy", proxy);
 
-		Level level = Level.Load(levelName, platform, player, facebook);
+		Level level = Level.Load(levelName, platform, player, facebook, facebookLogin);
 		level.Wait(1);
 
 		if (levelName != "Game")

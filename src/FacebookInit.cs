@@ -55,11 +55,18 @@ public class FacebookInit : MonoBehaviour
         }
         else
         {
+            FB.Login("public_profile", LoginCallback);
         }
     }
 
     static void LoginCallback(FBResult result)
     {
+        if (result.Error != null)
+        {
+            Debug.LogError(result.Error);
+            return;
+        }
+
         Debug.Log("Facebook: Call login: " + FB.UserId);
         Debug.Log("Facebook: Login result: " + result.Text);
         FB.API("/me?fields=id,first_name", HttpMethod.GET, APICallback);

@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK (a sign-in service): no account can be reached, so the host signs
-// a user in (none by default, so not logged in) and the Graph API answers are built from that user.
+// a user in, or puts an account on the device for the login dialog (none by default, so not logged
+// in), and the Graph API answers are built from the logged-in user.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -34,6 +35,7 @@ public class FBResult
 public static class FB
 {
 	static string userName;
+	static string accountId, accountName;
 	static HideUnityDelegate onHide;
 
 	public static bool IsLoggedIn { get { return UserId != null; } }
@@ -46,6 +48,30 @@ public static class FB
 	{
 		UserId = userId;
 		userName = firstName;
+	}
+
+	/// <summary>
+	/// The host's part: puts a user's account on the device, not logged in, for the login dialog
+	/// (none with null).
+	/// </summary>
+	public static void AddAccount(string userId, string firstName)
+	{
+		accountId = userId;
+		accountName = firstName;
+	}
+
+	/// <summary>
+	/// The login dialog: logs in as the device's account, or is cancelled when there is none.
+	/// </summary>
+	public static void Login(string scope, FacebookDelegate callback)
+	{
+		if (accountId == null)
+		{
+			callback(new FBResult(string.Empty, "Login cancelled: no Facebook account on this device"));
+			return;
+		}
+		SignIn(accountId, accountName);
+		callback(new FBResult(JsonSerializer.Serialize(new { is_logged_in = true, user_id = UserId }), null));
 	}
 
 	/// <summary>

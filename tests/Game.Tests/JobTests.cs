@@ -255,7 +255,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void ASignedInFacebookUserIsNamedAndHidingTheGameFreezesTime()
+	public void AFacebookUserSignedInOrLoggedInIsNamedAndHidingTheGameFreezesTime()
 	{
 		level = Level.Load("Game", facebook: "Ann");
 		level.Step();
@@ -270,6 +270,12 @@ public class JobTests : GameTest
 		Assert.Equal(time, Time.time);
 		FB.SetGameShown(true);
 		Assert.Equal(1, Time.timeScale);
+
+		level = Level.Load("Game", facebookLogin: "Bea");
+		level.Step();
+		Assert.Equal("Logged In", level.facebookLabel._text);
+		Assert.Equal("Bea", FacebookInit.FBNAME);
+		Assert.Equal("http://graph.example/bea/picture?type=large", FacebookInit.FBAVATARURL);
 	}
 
 	[Fact]

@@ -84,6 +84,15 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
+	public void WithNoFacebookAccountTheLoginFailsAndNothingIsSet()
+	{
+		level = Level.Load("Game");
+		level.Step();
+		Assert.Null(level.facebookLabel._text);
+		Assert.Null(FacebookInit.FBNAME);
+	}
+
+	[Fact]
 	public void WithTheHighscoreServerDownTheTablesAreKeptAndTheErrorPrinted()
 	{
 		var output = new StringWriter();
