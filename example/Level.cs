@@ -305,8 +305,8 @@ public class Level
 	}
 
 	/// <summary>
-	/// One line of input: a key released on the next frame, "swipe left|right|up|down", "tap" or
-	/// "wait SECONDS".
+	/// One line of input: a key released on the next frame, "swipe left|right|up|down", "tap",
+	/// "wait SECONDS", or a UI button: "music|sfx|sound on|off", "leaderboards", "leaderboard NAME".
 	/// </summary>
 	public void Command(string line)
 	{
@@ -321,6 +321,28 @@ public class Level
 			return;
 		case "tap":
 			easyTouch.Tap(centre);
+			break;
+		case "music":
+		case "sfx":
+		case "sound":
+			if (words[1] != "on" && words[1] != "off")
+				throw new ArgumentException("on or off");
+			bool mute = words[1] == "off";
+			if (words[0] == "music")
+				SoundManager.MuteMusic(mute);
+			else if (words[0] == "sfx")
+				SoundManager.MuteSFX(mute);
+			else
+				SoundManager.MuteAll(mute);
+			break;
+		case "leaderboards":
+			PlayServiceManager.ShowLeaderBoard();
+			break;
+		case "leaderboard":
+			var board = typeof(PlayServiceManager).GetField(words[1].ToUpperInvariant())?.GetValue(null) as PlayServiceManager.PlayerServiceLeaderBoards;
+			if (board == null)
+				throw new ArgumentException("distance, gamesplayed, totaldistance, fuelcollected, airtime or turrets");
+			PlayServiceManager.ShowLeaderBoard(board);
 			break;
 		case "swipe":
 			int dx = words[1] == "left" ? -1 : words[1] == "right" ? 1 : 0;
@@ -349,8 +371,9 @@ public class Level
 			fuel = player._fuel.ToString();
 			lane = Walls[(int)Math.Round(player.transform.parent.eulerAngles.z / 45) % 8];
 		}
-		return string.Format(CultureInfo.InvariantCulture, "time {0:F2}s  distance {1:F0}  difficulty {2}  hp {3}  fuel {4}  lane {5}  collectables {6}  turrets destroyed {7}",
-			Time.time, scene.GetDistanceTraveled(), GameState.GetDifficulty(), hp, fuel, lane, scene.GetCollectableCount(), scene.GetTurretsDestroyedCount());
+		return string.Format(CultureInfo.InvariantCulture, "time {0:F2}s  distance {1:F0}  difficulty {2}  hp {3}  fuel {4}  lane {5}  collectables {6}  turrets destroyed {7}  music {8}  sfx {9}",
+			Time.time, scene.GetDistanceTraveled(), GameState.GetDifficulty(), hp, fuel, lane, scene.GetCollectableCount(), scene.GetTurretsDestroyedCount(),
+			GameState.MUTEMUSIC ? "muted" : "on", GameState.MUTESFX ? "muted" : "on");
 	}
 
 	/// <summary>

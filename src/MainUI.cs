@@ -22,6 +22,17 @@ public class MainUI : MonoBehaviour
 
 		print("Game Over! Distance: " + distance + " Collectables: " + collectables + " Turrets destroyed: " + turrets);
 
+		// The highscore table that JSONHighscores fetched: names and scores, space-separated in the
+		// same order.
+		string[] names = SaveGameManager.GetNamesTable().Split(' ');
+		string[] scores = SaveGameManager.GetHighScores().Split(' ');
+		print("Highscores:");
+		for (int i = 0; i < names.Length && i < scores.Length; i++)
+		{
+			if (names[i] != "")
+				print("  " + names[i] + " " + scores[i]);
+		}
+
 		PlayServiceManager.LB_UpdateDirectly(PlayServiceManager.DISTANCE, distance);
 		PlayServiceManager.LB_UpdateDirectly(PlayServiceManager.GAMESPLAYED, SaveGameManager.GetPlayCount());
 		PlayServiceManager.LB_UpdateLeaderBoardIncremental(PlayServiceManager.TOTALDISTANCE, distance);

@@ -125,6 +125,25 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// What the action prints.
+	/// </summary>
+	protected static string Printed(Action action)
+	{
+		var output = new StringWriter();
+		TextWriter console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	/// <summary>
 	/// Steps frames, letting web requests finish, until nothing waits on one.
 	/// </summary>
 	protected void FinishRequests()

@@ -197,12 +197,13 @@ public class JobTests : GameTest
 		level.Command("RightArrow");
 		Assert.Contains(SoundManager.AUDIOSOURCESFX.played, c => c.name == "Move");
 
-		SoundManager.MuteMusic(true);
+		level.Command("music off");
 		Assert.True(SoundManager.AUDIOSOURCEMUSIC.mute && GameState.MUTEMUSIC);
 		Assert.False(SoundManager.AUDIOSOURCESFX.mute);
-		SoundManager.MuteSFX(true);
+		level.Command("sfx off");
 		Assert.True(SoundManager.AUDIOSOURCESFX.mute && GameState.MUTESFX);
-		SoundManager.MuteAll(false);
+		Assert.EndsWith("music muted  sfx muted", level.Status());
+		level.Command("sound on");
 		Assert.False(SoundManager.AUDIOSOURCEMUSIC.mute || SoundManager.AUDIOSOURCESFX.mute || GameState.MUTEMUSIC || GameState.MUTESFX);
 
 		GameState.MUTESFX = true;
@@ -250,7 +251,8 @@ public class JobTests : GameTest
 		Assert.StartsWith("Bo Ada ", SaveGameManager.GetNamesTable());
 
 		level.Command("D");
-		level.PlayToGameOver(10);
+		string printed = Printed(() => level.PlayToGameOver(10));
+		Assert.Contains("Highscores:\n  Bo 1000002\n  Ada 1000001\n", printed.Replace("\r", ""));
 		Assert.Contains("{\"name\":\"Cleo\",\"score\":" + (int)scene.GetDistanceTraveled() + "}", AllScores());
 	}
 
@@ -290,12 +292,7 @@ public class JobTests : GameTest
 		PlayServiceManager.LB_UpdateLeaderBoardIncremental(PlayServiceManager.TOTALDISTANCE, 200);
 		Assert.Equal(300, GooglePlayManager.instance.scores["leaderboard_distance"]);
 		Assert.Equal(500, GooglePlayManager.instance.scores["leaderboard_totaldistance"]);
-		var output = new System.IO.StringWriter();
-		System.IO.TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		PlayServiceManager.ShowLeaderBoard(PlayServiceManager.DISTANCE);
-		System.Console.SetOut(console);
-		Assert.Contains("leaderboard leaderboard_distance best 300", output.ToString());
+		Assert.Contains("leaderboard leaderboard_distance best 300", Printed(() => level.Command("leaderboard distance")));
 	}
 
 	[Fact]
