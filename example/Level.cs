@@ -21,7 +21,8 @@ public class Level
 
 	/// <summary>
 	/// Starts the program at a level: the engine and the services begin afresh, with the given
-	/// platform, the player signed in to the play services and the Facebook user, if any.
+	/// platform, the player signed in to the play services, the Facebook user logged in and the
+	/// Facebook account on the device for the game's login, if any.
 	/// </summary>
 	public static Level Load(string name, RuntimePlatform platform = RuntimePlatform.Android, string player = null, string facebook = null, string facebookLogin = null)
 	{

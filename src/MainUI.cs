@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's UI. It registers itself with GameState on start; GameOver ends the run by printing
-/// its result, submitting the leaderboards and posting the score online.
+/// its result and the highscore table, submitting the leaderboards and posting the score online.
 /// </summary>
 public class MainUI : MonoBehaviour
 {

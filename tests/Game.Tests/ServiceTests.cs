@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -95,22 +93,18 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void WithTheHighscoreServerDownTheTablesAreKeptAndTheErrorPrinted()
 	{
-		var output = new StringWriter();
-		TextWriter console = Console.Out;
+		string printed;
 		Server.Stop();
 		try
 		{
-			Console.SetOut(output);
-			Run();
-			FinishRequests();
+			printed = Printed(() => { Run(); FinishRequests(); });
 		}
 		finally
 		{
-			Console.SetOut(console);
 			Server.Start();
 		}
 		Assert.Equal("500 750 1000 1250 1500 1750 2000 2250 2500 3000", SaveGameManager.GetHighScores());
-		Assert.Contains("WWW Error: ", output.ToString());
+		Assert.Contains("WWW Error: ", printed);
 	}
 
 	[Fact]
