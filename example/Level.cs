@@ -139,7 +139,7 @@ public class Level
 	/// A tunnel section: 16 "Sec_" rows 20 apart, each a ring of the eight walls. Wall k of the
 	/// ring order sits at radius 5, turned k * 45 degrees about z from the bottom one.
 	/// </summary>
-	static GameObject SectionPrefab()
+	public static GameObject SectionPrefab()
 	{
 		GameObject root = Engine.Asset("Section");
 		Setups setups = root.AddComponent<Setups>();

@@ -66,10 +66,12 @@ public class FlyingTurretPositioning : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts the outbound leg on the next frame. Calling it again has no further effect.
+	/// Starts the outbound leg on the next frame, from where the inbound leg has got to. Calling
+	/// it again has no further effect.
 	/// </summary>
 	public void FlyAway()
 	{
+		_lerpTimer1 = Mathf.Max(_lerpTimer1, 1 - _lerpTimer2);
 		_forceAway = true;
 	}
 }

@@ -329,7 +329,7 @@ public class GameState : MonoBehaviour
 			buildTunnelSection._widthMax = 4;
 			buildTunnelSection._widthMin = 2;
 			
-			// Offsets are negative at difficulties 1 to 3 and reach 0 only at difficulties 4 and
+			// Offset maxima are negative at difficulties 1 to 3 and reach 0 only at difficulties 4 and
 			// 5.
 			buildTunnelSection._offsetMax = -1;
 			buildTunnelSection._offsetMin = -2;

@@ -86,7 +86,9 @@ public class JSONHighscores : MonoBehaviour
 			{
 				JSONObject scoreList = highscore[i];
 				tempScores = tempScores + " " + scoreList["score"].ToString();
-				tempNames = tempNames + " " + scoreList["name"].ToString();
+				// A space inside a name becomes a no-break space, so the names table stays one
+				// entry per score.
+				tempNames = tempNames + " " + scoreList["name"].ToString().Replace(" ", "\u00a0");
 			}
 			
 			// Removes the double quotes that surround string values in the JSON text, so only the

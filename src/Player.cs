@@ -179,6 +179,8 @@ public class Player : MonoBehaviour {
 				_airTime += Time.deltaTime;
 			} else {
 				_jumped = false;
+				// Restarts the lerp factor, so time and volume ease back up from the landing.
+				_timeScaleLerp = 0;
 			}
 		}
 		

@@ -151,14 +151,14 @@ public class Scene : MonoBehaviour {
 		_playCount = SaveGameManager.IncrementPlayCount();
 
 		_setups = new List<GameObject>();
-		// Int Random.Range excludes its upper bound, so the last entry of each group is never
+		// Int Random.Range excludes its upper bound, so Count lets any entry of each group be
 		// chosen. The three sections start at z -20, 300 and 620, 320 apart, the same spacing the
 		// recycler in Update uses.
-		GameObject Temp1 = (GameObject) Instantiate(_setupsGroup1[UnityEngine.Random.Range(0, _setupsGroup1.Count - 1)], new Vector3(0,0,-20), Quaternion.identity);
+		GameObject Temp1 = (GameObject) Instantiate(_setupsGroup1[UnityEngine.Random.Range(0, _setupsGroup1.Count)], new Vector3(0,0,-20), Quaternion.identity);
 		_setupsCount++;
-		GameObject Temp2 = (GameObject) Instantiate(_setupsGroup2[UnityEngine.Random.Range(0, _setupsGroup2.Count - 1)], new Vector3(0,0,300), Quaternion.identity);
+		GameObject Temp2 = (GameObject) Instantiate(_setupsGroup2[UnityEngine.Random.Range(0, _setupsGroup2.Count)], new Vector3(0,0,300), Quaternion.identity);
 		_setupsCount++;
-		GameObject Temp3 = (GameObject) Instantiate(_setupsGroup3[UnityEngine.Random.Range(0, _setupsGroup3.Count - 1)], new Vector3(0,0,620), Quaternion.identity);
+		GameObject Temp3 = (GameObject) Instantiate(_setupsGroup3[UnityEngine.Random.Range(0, _setupsGroup3.Count)], new Vector3(0,0,620), Quaternion.identity);
 		_setupsCount++;
 
 		_setups.Add(Temp1);
@@ -263,9 +263,9 @@ public class Scene : MonoBehaviour {
 				Destroy(g);
 				// The new section goes 320 ahead of _setups[1], which after the removal is the
 				// furthest section. That index assumes exactly three sections live (sized by
-				// Init). Random.Range with ints excludes the max, so Count - 1 never picks the
-				// last prefab, and a one-item list always yields index 0.
-				GameObject Temp = (GameObject) Instantiate(_spawnSetups[UnityEngine.Random.Range(0, _spawnSetups.Count - 1)], new Vector3(0,0, 320 + _setups[1].transform.position.z), Quaternion.identity);
+				// Init). Random.Range with ints excludes the max, so Count lets any prefab be
+				// picked, and a one-item list always yields index 0.
+				GameObject Temp = (GameObject) Instantiate(_spawnSetups[UnityEngine.Random.Range(0, _spawnSetups.Count)], new Vector3(0,0, 320 + _setups[1].transform.position.z), Quaternion.identity);
 				Setups setup = Temp.GetComponent<Setups>();
 				if (setup._procedural)
 				{
@@ -478,9 +478,8 @@ public class Scene : MonoBehaviour {
 		// in [20, 60); the int overload excludes 60.
 		_flyingSpawnerParent.transform.position = new Vector3(0, 0, UnityEngine.Random.Range(20, 60));
 
-		// If no spawner matches the location, this empty GameObject is what gets added to
-		// _flyingTurrets, and FlyAway on it will find no component.
-		GameObject temp = new GameObject();
+		// If no spawner matches the location, nothing is spawned or added to _flyingTurrets.
+		GameObject temp = null;
 
 		foreach (FlyingSpawners f in _flyingSpawners)
 		{
@@ -493,7 +492,8 @@ public class Scene : MonoBehaviour {
 			}
 		}
 
-		_flyingTurrets.Add(temp);
+		if (temp != null)
+			_flyingTurrets.Add(temp);
 	}
 
 	// Setups Spawn Delay

@@ -120,7 +120,7 @@ public class Setups : MonoBehaviour {
             }
         }
 
-        _beamParents.OrderBy(go => go.name).ToArray();
+        _beamParents = _beamParents.OrderBy(go => go.name).ToList();
 
         //Put all 16 _beamCircleCenters of each _beamParent into their
         //specific _beamCircleCenter list
@@ -212,8 +212,8 @@ public class Setups : MonoBehaviour {
                                              tsection._widthMax);
         int skip = UnityEngine.Random.Range(tsection._gapsMin,
                                             tsection._gapsMax);
-        int offset = UnityEngine.Random.Range(tsection._offsetMax,
-                                              tsection._offsetMin);
+        int offset = UnityEngine.Random.Range(tsection._offsetMin,
+                                              tsection._offsetMax);
 
         // Copies because some values get  manipulated on
         // construction but we need them stay intact
@@ -893,7 +893,7 @@ public class Setups : MonoBehaviour {
     /// </summary>
     void BuildNMES(List<List<Transform>> beamsets) {
         //lets start spawning enemies that are stationed on the tunnel walls
-        int wall1 = UnityEngine.Random.Range(0, 7);
+        int wall1 = UnityEngine.Random.Range(0, 8);
         List<Transform> beam1 = beamsets[wall1];
         // Random.Range(1, 2) always returns 1, so the tiles used are rows 2, 9 and 14.
         int beamelement1 = UnityEngine.Random.Range(1, 2);
@@ -922,7 +922,7 @@ public class Setups : MonoBehaviour {
             break;
         }
 
-        int wall2 = UnityEngine.Random.Range(0, 7);
+        int wall2 = UnityEngine.Random.Range(0, 8);
         List<Transform> beam2 = beamsets[wall2];
         int beamelement2 = UnityEngine.Random.Range(1, 2);
         Transform trans2 = beam2[8 + beamelement2];
@@ -947,7 +947,7 @@ public class Setups : MonoBehaviour {
             break;
         }
 
-        int wall3 = UnityEngine.Random.Range(0, 7);
+        int wall3 = UnityEngine.Random.Range(0, 8);
         List<Transform> beam3 = beamsets[wall3];
         int beamelement3 = UnityEngine.Random.Range(1, 2);
         Transform trans3 = beam3[15 - beamelement3];
@@ -984,9 +984,9 @@ public class Setups : MonoBehaviour {
 
     void BuildCollectables(List<List<Transform>> list) {
 
-        // The repair pickup goes on the first lit row of one random wall (0..6), and at most one
+        // The repair pickup goes on the first lit row of one random wall (0..7), and at most one
         // is placed per section. If that wall has no lit row, none is placed.
-        List<Transform> beamcollectables = list[UnityEngine.Random.Range(0, 7)];
+        List<Transform> beamcollectables = list[UnityEngine.Random.Range(0, 8)];
 
         if (GameState.RepairCollectable()) {
             foreach (Transform t in beamcollectables) {

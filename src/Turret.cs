@@ -154,7 +154,7 @@ public class Turret : MonoBehaviour
 		//hit effect
 		Instantiate(_impactFX, transform.position, Quaternion.identity);
 
-		if(_hp <= 1)
+		if(_hp <= 0)
 		{
 			BlowMeUp();
 		}
@@ -190,8 +190,9 @@ public class Turret : MonoBehaviour
 			PlayServiceManager.ACH_UpdateAchievementIncremental(PlayServiceManager.ACH_TURRETS, 1);
 		}
 
-		_myAudiosource.PlayOneShot(_destroySound1);
-		_myAudiosource.PlayOneShot(_destroySound2);
+		// Played on the game's effects source, which outlives this turret.
+		SoundManager.PlayOneShot(_destroySound1);
+		SoundManager.PlayOneShot(_destroySound2);
 
 		//explode body parts
 		foreach(GameObject _bodyPart in _shrapnel)

@@ -216,6 +216,11 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Clamp01(t);
 		}
+
+		public static float Max(float a, float b)
+		{
+			return a > b ? a : b;
+		}
 	}
 
 	public static class Random

@@ -73,15 +73,17 @@ public class JobTests : GameTest
 		Assert.Empty(All<Turret>());
 
 		scene._distanceTraveled = 7501;
+		bool blocker = false;
 		for (int i = 0; i < 12; i++)
 		{
 			scene._setups[0].transform.position = new Vector3(0, 0, -351);
 			level.Step();
+			blocker |= All<Collider>().Any(c => c.tag == "Blocker");
 		}
 		level.Step();
 		Assert.Equal(4, GameState.GetDifficulty());
 		Assert.Contains(All<Turret>(), t => !t._flying);
-		Assert.Contains(All<Collider>(), c => c.tag == "Blocker");
+		Assert.True(blocker);
 		Assert.NotEmpty(scene._flyingTurrets);
 	}
 
@@ -103,11 +105,12 @@ public class JobTests : GameTest
 		Assert.True(Time.timeScale < 1);
 		level.Wait(3);
 		Assert.Equal(-5, player.transform.localPosition.y);
+		level.Wait(2);
 		Assert.Equal(1, Time.timeScale);
 		level.Command("swipe up");
 		level.Wait(0.3f);
 		Assert.True(player.transform.localPosition.y > -4);
-		level.Wait(3);
+		level.Wait(5);
 
 		int fuel = player._fuel;
 		level.Command("DownArrow");
@@ -166,6 +169,7 @@ public class JobTests : GameTest
 		Assert.Equal(1, PlayServiceManager.ACH_CheckAchievement(PlayServiceManager.ACH_TURRETS));
 		Assert.Contains("achievement_pewpewpew", GooglePlayManager.instance.achievements);
 		Assert.Equal(2, All<Shrapnel>().Length);
+		Assert.Equal(new[] { "TurretDestroy1", "TurretDestroy2" }, SoundManager.AUDIOSOURCESFX.played.Select(c => c.name).Where(n => n.StartsWith("TurretDestroy")));
 	}
 
 	[Fact]
@@ -239,7 +243,7 @@ public class JobTests : GameTest
 	{
 		using (var client = new HttpClient())
 		{
-			foreach (var score in new[] { ("Ada", "1000001"), ("Bo", "1000002") })
+			foreach (var score in new[] { ("Ada", "1000001"), ("Bo Li", "1000002") })
 			{
 				var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "name", score.Item1 }, { "score", score.Item2 }, { "avatar", "a" }, { "level", "1" } });
 				client.PostAsync("http://db.scoreboard.example/p4/br/highscore.php", form).Result.EnsureSuccessStatusCode();
@@ -248,11 +252,11 @@ public class JobTests : GameTest
 		Run(facebook: "Cleo");
 		FinishRequests();
 		Assert.StartsWith("1000002 1000001 ", SaveGameManager.GetHighScores());
-		Assert.StartsWith("Bo Ada ", SaveGameManager.GetNamesTable());
+		Assert.StartsWith("Bo\u00a0Li Ada ", SaveGameManager.GetNamesTable());
 
 		level.Command("D");
 		string printed = Printed(() => level.PlayToGameOver(10));
-		Assert.Contains("Highscores:\n  Bo 1000002\n  Ada 1000001\n", printed.Replace("\r", ""));
+		Assert.Contains("Highscores:\n  Bo\u00a0Li 1000002\n  Ada 1000001\n", printed.Replace("\r", ""));
 		Assert.Contains("{\"name\":\"Cleo\",\"score\":" + (int)scene.GetDistanceTraveled() + "}", AllScores());
 	}
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -65,6 +67,27 @@ public class SceneTests : GameTest
 		Assert.Equal(3, scene._setups.Count);
 		Assert.Equal(scene._setups[1].transform.position.z + 320, scene._setups[2].transform.position.z, 1);
 		Assert.True(scene.SpawnDelay());
+	}
+
+	[Fact]
+	public void TheLastPrefabOfEachGroupCanBeChosen()
+	{
+		Run();
+		SafeTunnel();
+		GameObject other = Level.SectionPrefab();
+		other.name = "Other";
+		foreach (var group in new[] { scene._setupsGroup1, scene._setupsGroup2, scene._setupsGroup3, scene._spawnSetups })
+			group.Add(other);
+		var picked = new HashSet<string>();
+		for (int i = 0; i < 8; i++)
+		{
+			scene.Init();
+			picked.UnionWith(scene._setups.Select((section, k) => k + section.name));
+			scene._setups[0].transform.position = new Vector3(0, 0, -351);
+			level.Step();
+			picked.Add("new " + scene._setups[2].name);
+		}
+		Assert.Superset(new HashSet<string> { "0Other(Clone)", "1Other(Clone)", "2Other(Clone)", "new Other(Clone)" }, picked);
 	}
 
 	[Fact]

@@ -84,6 +84,20 @@ public class SetupsTests : GameTest
 	}
 
 	[Fact]
+	public void TurretsAndWallsCanStandOnEachOfTheEightWalls()
+	{
+		Run();
+		scene._setups[0].transform.position = new Vector3(0, 0, -351);
+		level.Step();
+		GameState.SetDifficulty(5);
+		for (int i = 0; i < 30; i++)
+			Build(Setups.TunnelType.SpiralCounterClockwise, 7, 16);
+		var walls = All<Turret>().Where(t => !t._flying).Select(t => t.transform.parent.name)
+			.Concat(All<Collider>().Where(c => c.tag == "Blocker").Select(c => c.transform.parent.name));
+		Assert.Equal(8, walls.Distinct().Count());
+	}
+
+	[Fact]
 	public void TriplesLayThreeCoinsInALine()
 	{
 		Run();

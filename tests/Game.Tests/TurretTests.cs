@@ -56,6 +56,19 @@ public class TurretTests : GameTest
 	}
 
 	[Fact]
+	public void ATurretBlowsUpOnlyOnceItsLastHitPointIsGone()
+	{
+		Run();
+		SafeTunnel();
+		GameObject turret = Spawn("Prefabs/TurretParent", new Vector3(0, -5, 200), Quaternion.identity);
+		turret.GetComponent<Turret>()._hp = 2;
+		ShootAt(turret);
+		Assert.True(turret);
+		ShootAt(turret);
+		Assert.False(turret);
+	}
+
+	[Fact]
 	public void ANewFlyingTurretCanSendTheOthersAway()
 	{
 		Run();
