@@ -272,8 +272,7 @@ public class Setups : MonoBehaviour {
                             beamcollection = (list.Count - 1);
                         }
 
-                        List<Transform> tempbeamdude = list[beamcollection];
-                        tempbeamdude[i].GetComponent<BeamState>()._beamOn = true;
+                        list[beamcollection][i].GetComponent<BeamState>()._beamOn = true;
 
                         // When the flag is set, the band grows toward lower ring indices;
                         // otherwise it grows toward higher ones.
@@ -303,7 +302,7 @@ public class Setups : MonoBehaviour {
 
                 // The next run starts where this band stopped, one wall past its last lit tile,
                 // plus the offset. Example: band ended at 1 with offset 2, so the next start is 3.
-                counterforlastbeamsetup = (beamcollection);
+                counterforlastbeamsetup = beamcollection;
 
                 if (_counterclockwise) {
                     counterforlastbeamsetup -= offset;
@@ -376,8 +375,7 @@ public class Setups : MonoBehaviour {
                                 beamcollection = (list.Count - 1);
                             }
 
-                            List<Transform> tempbeamdude = list[beamcollection];
-                            tempbeamdude[i].GetComponent<BeamState>()._beamOn = true;
+                            list[beamcollection][i].GetComponent<BeamState>()._beamOn = true;
                             beamcollection--;
                             counter++;
                         }
@@ -393,7 +391,7 @@ public class Setups : MonoBehaviour {
 
                     counterlength = 0;
 
-                    counterforlastbeamsetup = (beamcollection);
+                    counterforlastbeamsetup = beamcollection;
 
                     counterforlastbeamsetup -= offset;
 
@@ -457,8 +455,7 @@ public class Setups : MonoBehaviour {
                             beamcollection = (list.Count - 1);
                         }
 
-                        List<Transform> tempbeamdude = list[beamcollection];
-                        tempbeamdude[i].GetComponent<BeamState>()._beamOn = true;
+                        list[beamcollection][i].GetComponent<BeamState>()._beamOn = true;
 
                         counter++;
                     }
@@ -519,7 +516,7 @@ public class Setups : MonoBehaviour {
     void BuildSigns(List<List<Transform>> list) {
         if (GameState.GetScene()._setups.Count > 0) {
 
-            foreach (List<Transform> list2 in list) {
+            foreach (List<Transform> wallBeams in list) {
 
                 // Only the sections at _setups[1] and [2] compare against a predecessor, at index
                 // 0 and 1 respectively. These lookups assume _setups holds at least three entries
@@ -527,7 +524,7 @@ public class Setups : MonoBehaviour {
                 if (GameState.GetScene()._setups[1] == this.gameObject) {
 
                     Setups mypreviousSetups = GameState.GetScene()._setups[0].GetComponent<Setups>();
-                    BeamState beamstate = list2[0].GetComponent<BeamState>();
+                    BeamState beamstate = wallBeams[0].GetComponent<BeamState>();
 
                     // A sign goes on row 0 when the previous section's last row was lit on this
                     // wall but this section starts dark there.
@@ -631,7 +628,7 @@ public class Setups : MonoBehaviour {
                 if (GameState.GetScene()._setups[2] == this.gameObject) {
 
                     Setups mypreviousSetups = GameState.GetScene()._setups[1].GetComponent<Setups>();
-                    BeamState beamstate = list2[0].GetComponent<BeamState>();
+                    BeamState beamstate = wallBeams[0].GetComponent<BeamState>();
 
                     if (beamstate.transform.name.Equals("Bottom")) {
 
@@ -734,10 +731,10 @@ public class Setups : MonoBehaviour {
 
                 // Compares each row with the next, from row 0 on, so a lit lane that goes dark
                 // at row 1 gets its sign too.
-                for (int i = 0; i < list2.Count - 1; i++) {
+                for (int i = 0; i < wallBeams.Count - 1; i++) {
 
-                    BeamState currentbeamstate = list2[i].GetComponent<BeamState>();
-                    BeamState nextbeamstate = list2[i + 1].GetComponent<BeamState>();
+                    BeamState currentbeamstate = wallBeams[i].GetComponent<BeamState>();
+                    BeamState nextbeamstate = wallBeams[i + 1].GetComponent<BeamState>();
 
                     if (currentbeamstate._beamOn && !nextbeamstate._beamOn) {
 
@@ -747,19 +744,16 @@ public class Setups : MonoBehaviour {
                         // result adds coins, three raised ones 5 units apart in depth.
                         switch (GameState.WhatCollectable()) {
                         case GameState.CollectableToSpawn.jumpTribleOverRed:
-                            GameObject coinCollect63 = SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform);
-                            PositionCollectables(coinCollect63, new Vector3(0, 5, 0));
-                            GameObject coinCollect64 = SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform);
-                            PositionCollectables(coinCollect64, new Vector3(0, 5, 5));
-                            GameObject coinCollect65 = SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform);
-                            PositionCollectables(coinCollect65, new Vector3(0, 5, 10));
+                            PositionCollectables(SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform), new Vector3(0, 5, 0));
+                            PositionCollectables(SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform), new Vector3(0, 5, 5));
+                            PositionCollectables(SpawnGamePlayObject(this._coinCollectablePrefab, nextbeamstate.transform.position, nextbeamstate.transform.rotation, nextbeamstate.transform), new Vector3(0, 5, 10));
                             break;
                         }
                     }
                 }
 
                 //Assess last beamstate for lastsection state
-                BeamState bstate = list2[list2.Count - 1].GetComponent<BeamState>();
+                BeamState bstate = wallBeams[wallBeams.Count - 1].GetComponent<BeamState>();
 
                 if (bstate.transform.name.Equals("Bottom") && bstate._beamOn) {
                     this._myLastSectionState.bottom = true;
@@ -893,11 +887,8 @@ public class Setups : MonoBehaviour {
     /// </summary>
     void BuildNMES(List<List<Transform>> beamsets) {
         //lets start spawning enemies that are stationed on the tunnel walls
-        int wall1 = UnityEngine.Random.Range(0, 8);
-        List<Transform> beam1 = beamsets[wall1];
         // Random.Range(1, 2) always returns 1, so the tiles used are rows 2, 9 and 14.
-        int beamelement1 = UnityEngine.Random.Range(1, 2);
-        Transform trans1 = beam1[1 + beamelement1];
+        Transform trans1 = beamsets[UnityEngine.Random.Range(0, 8)][1 + UnityEngine.Random.Range(1, 2)];
 
         switch (GameState.WhatShouldISpawn()) {
         case GameState.ThingToSpawn.Nothing:
@@ -922,10 +913,7 @@ public class Setups : MonoBehaviour {
             break;
         }
 
-        int wall2 = UnityEngine.Random.Range(0, 8);
-        List<Transform> beam2 = beamsets[wall2];
-        int beamelement2 = UnityEngine.Random.Range(1, 2);
-        Transform trans2 = beam2[8 + beamelement2];
+        Transform trans2 = beamsets[UnityEngine.Random.Range(0, 8)][8 + UnityEngine.Random.Range(1, 2)];
 
         switch (GameState.WhatShouldISpawn()) {
         case GameState.ThingToSpawn.Nothing:
@@ -947,10 +935,7 @@ public class Setups : MonoBehaviour {
             break;
         }
 
-        int wall3 = UnityEngine.Random.Range(0, 8);
-        List<Transform> beam3 = beamsets[wall3];
-        int beamelement3 = UnityEngine.Random.Range(1, 2);
-        Transform trans3 = beam3[15 - beamelement3];
+        Transform trans3 = beamsets[UnityEngine.Random.Range(0, 8)][15 - UnityEngine.Random.Range(1, 2)];
 
         switch (GameState.WhatShouldISpawn()) {
         case GameState.ThingToSpawn.Nothing:
@@ -991,16 +976,15 @@ public class Setups : MonoBehaviour {
         if (GameState.RepairCollectable()) {
             foreach (Transform t in beamcollectables) {
                 if (t.GetComponent<BeamState>()._beamOn) {
-                    GameObject ccol = SpawnGamePlayObject(this._repairCollectablePrefab, t.position, t.rotation, t);
-                    PositionCollectables(ccol, new Vector3(0, 5, 0));
+                    PositionCollectables(SpawnGamePlayObject(this._repairCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 5, 0));
                     break;
                 }
             }
         }
 
-        foreach (List<Transform> list2 in list) {
+        foreach (List<Transform> wallBeams in list) {
 
-            foreach (Transform t in list2) {
+            foreach (Transform t in wallBeams) {
                 if (t.GetComponent<BeamState>()._beamOn) {
 
                     // The coin layout is drawn fresh for every lit tile, so neighboring tiles can
@@ -1008,30 +992,24 @@ public class Setups : MonoBehaviour {
                     switch (GameState.WhatCollectable()) {
                     case GameState.CollectableToSpawn.doubleCollectable:
                         //add coinpick and reposition
-                        GameObject ccol = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol, new Vector3(0, 0, 5));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 5));
 
-                        GameObject ccol2 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol2, new Vector3(0, 0, 15));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 15));
 
                         break;
 
                     case GameState.CollectableToSpawn.jumpSingle:
                         //add coinpick and reposition
-                        GameObject ccol3 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol3, new Vector3(0, 5, 10));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 5, 10));
                         break;
 
                     case GameState.CollectableToSpawn.jumpTriple:
                         //add coinpick and reposition
-                        GameObject ccol4 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol4, new Vector3(0, 5, 5));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 5, 5));
 
-                        GameObject ccol6 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol6, new Vector3(0, 5, 10));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 5, 10));
 
-                        GameObject ccol5 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol5, new Vector3(0, 5, 15));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 5, 15));
 
                         break;
 
@@ -1039,20 +1017,16 @@ public class Setups : MonoBehaviour {
                         break;
 
                     case GameState.CollectableToSpawn.singleCollectable:
-                        GameObject ccol7 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol7, new Vector3(0, 0, 10));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 10));
                         break;
 
                     case GameState.CollectableToSpawn.tripleCollectable:
                         //add coinpick and reposition
-                        GameObject ccol8 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol8, new Vector3(0, 0, 5));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 5));
 
-                        GameObject ccol10 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol10, new Vector3(0, 0, 10));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 10));
 
-                        GameObject ccol9 = SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t);
-                        PositionCollectables(ccol9, new Vector3(0, 0, 15));
+                        PositionCollectables(SpawnGamePlayObject(_coinCollectablePrefab, t.position, t.rotation, t), new Vector3(0, 0, 15));
 
                         break;
                     }
