@@ -154,16 +154,12 @@ public class Scene : MonoBehaviour {
 		// Int Random.Range excludes its upper bound, so Count lets any entry of each group be
 		// chosen. The three sections start at z -20, 300 and 620, 320 apart, the same spacing the
 		// recycler in Update uses.
-		GameObject Temp1 = (GameObject) Instantiate(_setupsGroup1[UnityEngine.Random.Range(0, _setupsGroup1.Count)], new Vector3(0,0,-20), Quaternion.identity);
+		_setups.Add((GameObject) Instantiate(_setupsGroup1[UnityEngine.Random.Range(0, _setupsGroup1.Count)], new Vector3(0,0,-20), Quaternion.identity));
 		_setupsCount++;
-		GameObject Temp2 = (GameObject) Instantiate(_setupsGroup2[UnityEngine.Random.Range(0, _setupsGroup2.Count)], new Vector3(0,0,300), Quaternion.identity);
+		_setups.Add((GameObject) Instantiate(_setupsGroup2[UnityEngine.Random.Range(0, _setupsGroup2.Count)], new Vector3(0,0,300), Quaternion.identity));
 		_setupsCount++;
-		GameObject Temp3 = (GameObject) Instantiate(_setupsGroup3[UnityEngine.Random.Range(0, _setupsGroup3.Count)], new Vector3(0,0,620), Quaternion.identity);
+		_setups.Add((GameObject) Instantiate(_setupsGroup3[UnityEngine.Random.Range(0, _setupsGroup3.Count)], new Vector3(0,0,620), Quaternion.identity));
 		_setupsCount++;
-
-		_setups.Add(Temp1);
-		_setups.Add(Temp2);
-		_setups.Add(Temp3);
 	}
 	bool _start = false;
 	bool _fadeDone = false;
@@ -265,14 +261,14 @@ public class Scene : MonoBehaviour {
 				// furthest section. That index assumes exactly three sections live (sized by
 				// Init). Random.Range with ints excludes the max, so Count lets any prefab be
 				// picked, and a one-item list always yields index 0.
-				GameObject Temp = (GameObject) Instantiate(_spawnSetups[UnityEngine.Random.Range(0, _spawnSetups.Count)], new Vector3(0,0, 320 + _setups[1].transform.position.z), Quaternion.identity);
-				Setups setup = Temp.GetComponent<Setups>();
+				GameObject newSection = (GameObject) Instantiate(_spawnSetups[UnityEngine.Random.Range(0, _spawnSetups.Count)], new Vector3(0,0, 320 + _setups[1].transform.position.z), Quaternion.identity);
+				Setups setup = newSection.GetComponent<Setups>();
 				if (setup._procedural)
 				{
 					setup._tunnelSection = GameState.WhatTunnelShouldISpawn();
 				}
 				_setupsCount++;
-				_setups.Add(Temp);
+				_setups.Add(newSection);
 				break;
 			}
 		}
@@ -340,7 +336,7 @@ public class Scene : MonoBehaviour {
 		{
 			_fadeDone = true;
 			renderer.material.color = Color.clear;
-			renderer.renderer.enabled = false;
+			renderer.enabled = false;
 		}
 	}
 
@@ -422,8 +418,8 @@ public class Scene : MonoBehaviour {
 		// Fade to black
 		Renderer renderer = Camera.main.transform.FindChild("Gradient").transform.GetComponent<Renderer>();
 
-		if (!renderer.renderer.enabled)
-			renderer.renderer.enabled = true;
+		if (!renderer.enabled)
+			renderer.enabled = true;
 
 		// Fades toward full alpha; the lerp never reaches exactly 1, hence the 0.99 cutoff.
 		if (renderer.material.color.a < 0.99f)
@@ -479,21 +475,21 @@ public class Scene : MonoBehaviour {
 		_flyingSpawnerParent.transform.position = new Vector3(0, 0, UnityEngine.Random.Range(20, 60));
 
 		// If no spawner matches the location, nothing is spawned or added to _flyingTurrets.
-		GameObject temp = null;
+		GameObject flyingTurret = null;
 
 		foreach (FlyingSpawners f in _flyingSpawners)
 		{
 			if (f.location == location)
 			{
-				temp = (GameObject) Instantiate(_flyingTurretPrefab, f.start.position, f.start.rotation);
-				temp.GetComponent<FlyingTurretPositioning>().startTransform = f.start;
-				temp.GetComponent<FlyingTurretPositioning>().targetTransform = f.end;				
+				flyingTurret = (GameObject) Instantiate(_flyingTurretPrefab, f.start.position, f.start.rotation);
+				flyingTurret.GetComponent<FlyingTurretPositioning>().startTransform = f.start;
+				flyingTurret.GetComponent<FlyingTurretPositioning>().targetTransform = f.end;				
 				break;
 			}
 		}
 
-		if (temp != null)
-			_flyingTurrets.Add(temp);
+		if (flyingTurret != null)
+			_flyingTurrets.Add(flyingTurret);
 	}
 
 	// Setups Spawn Delay
@@ -523,7 +519,7 @@ public class Scene : MonoBehaviour {
 		return _turretsDestroyedCount;
 	}
 
-	public void SetTurretDestroyedCount()
+	public void IncrementTurretsDestroyedCount()
 	{
 		_turretsDestroyedCount++;
 	}

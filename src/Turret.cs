@@ -167,7 +167,7 @@ public class Turret : MonoBehaviour
 		Instantiate(_impactFX, transform.position, Quaternion.identity);
 
 		//scene keeps track of turrets destroyed
-		GameState.GetScene().SetTurretDestroyedCount();
+		GameState.GetScene().IncrementTurretsDestroyedCount();
 
 		if(_flying)
 		{
