@@ -8,14 +8,14 @@ public class FacebookInit : MonoBehaviour
     public WWW jsonTest;
     public NGUIVector _fbText;
 
-    static NGUIVector NGUIV;
+    static NGUIVector FBTEXT;
     public static string FBNAME;
     public static string FBAVATARURL;
 
     void Start()
     {
         // Static copy of _fbText, so the static SDK callbacks can reach the label.
-        NGUIV = _fbText;
+        FBTEXT = _fbText;
         Debug.Log("Facebook Init");
         FB.Init(SetInit, OnHideUnity);
     }
@@ -46,10 +46,10 @@ public class FacebookInit : MonoBehaviour
             FB.API("/me?fields=id,first_name", HttpMethod.GET, APICallback);
             FB.API("/me/picture?redirect=0&type=large", HttpMethod.GET, MyPictureCallback);
             _loggedin = true;
-            if (NGUIV != null)
+            if (FBTEXT != null)
             {
-                NGUIV._text = "Connected";
-                NGUIV.transform.localPosition = new Vector3(0.2f, NGUIV.transform.localPosition.y, NGUIV.transform.localPosition.z);
+                FBTEXT._text = "Connected";
+                FBTEXT.transform.localPosition = new Vector3(0.2f, FBTEXT.transform.localPosition.y, FBTEXT.transform.localPosition.z);
                 print("---------------------> Logged in");
             }
         }
@@ -72,9 +72,9 @@ public class FacebookInit : MonoBehaviour
         FB.API("/me?fields=id,first_name", HttpMethod.GET, APICallback);
         FB.API("/me/picture?redirect=0&type=large", HttpMethod.GET, MyPictureCallback);
 
-        if (NGUIV != null)
+        if (FBTEXT != null)
         {
-            NGUIV._text = "Logged In";
+            FBTEXT._text = "Logged In";
         }
     }
 

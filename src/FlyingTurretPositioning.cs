@@ -12,8 +12,8 @@ public class FlyingTurretPositioning : MonoBehaviour {
 	
 	private float _bornTime;
 
-	private float _lerpTimer1;
-	private float _lerpTimer2;
+	private float _flyAwayLerp;
+	private float _flyInLerp;
 	bool _forceAway;
 
 	public bool _arrived;
@@ -38,13 +38,13 @@ public class FlyingTurretPositioning : MonoBehaviour {
 		{
 			// Lerp clamps t at 1, so each leg takes about one second and then holds at its end
 			// point.
-			_lerpTimer1 += Time.deltaTime;
-			transform.position = Vector3.Lerp(targetTransform.position, startTransform.position, _lerpTimer1);
+			_flyAwayLerp += Time.deltaTime;
+			transform.position = Vector3.Lerp(targetTransform.position, startTransform.position, _flyAwayLerp);
 		}
 		else
 		{
-			_lerpTimer2 += Time.deltaTime;
-			transform.position = Vector3.Lerp(startTransform.position, targetTransform.position, _lerpTimer2);
+			_flyInLerp += Time.deltaTime;
+			transform.position = Vector3.Lerp(startTransform.position, targetTransform.position, _flyInLerp);
 		}
 		
 		// _arrived means within 1 unit of the target. It clears again once the turret moves away.
@@ -71,7 +71,7 @@ public class FlyingTurretPositioning : MonoBehaviour {
 	/// </summary>
 	public void FlyAway()
 	{
-		_lerpTimer1 = Mathf.Max(_lerpTimer1, 1 - _lerpTimer2);
+		_flyAwayLerp = Mathf.Max(_flyAwayLerp, 1 - _flyInLerp);
 		_forceAway = true;
 	}
 }

@@ -84,11 +84,11 @@ public class JSONHighscores : MonoBehaviour
 			// becomes "a b c" after the first character is trimmed.
 			for (int i = 0; i < highscore.Count; i++)
 			{
-				JSONObject scoreList = highscore[i];
-				tempScores = tempScores + " " + scoreList["score"].ToString();
+				JSONObject entry = highscore[i];
+				tempScores = tempScores + " " + entry["score"].ToString();
 				// A space inside a name becomes a no-break space, so the names table stays one
 				// entry per score.
-				tempNames = tempNames + " " + scoreList["name"].ToString().Replace(" ", "\u00a0");
+				tempNames = tempNames + " " + entry["name"].ToString().Replace(" ", "\u00a0");
 			}
 			
 			// Removes the double quotes that surround string values in the JSON text, so only the

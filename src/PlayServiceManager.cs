@@ -394,16 +394,16 @@ public class PlayServiceManager : MonoBehaviour {
 	/// </summary>
 	public static void LB_UpdateLeaderBoardIncremental(PlayerServiceLeaderBoards Leaderboard, int incremental)
 	{
-		int temp = SaveGameManager.GetLeaderBoardSavedData (Leaderboard._id);
+		int total = SaveGameManager.GetLeaderBoardSavedData (Leaderboard._id);
 		
-		print ("Value from save is: " + temp.ToString() + " Should increment: " + incremental.ToString() + " For Leadboard: " + Leaderboard._showName);
-		temp += incremental;
+		print ("Value from save is: " + total.ToString() + " Should increment: " + incremental.ToString() + " For Leadboard: " + Leaderboard._showName);
+		total += incremental;
 		// The submit comes before the save; the saved total is updated whatever the service does
 		// with the score.
-		UpdateLeaderBoard(Leaderboard, temp);
+		UpdateLeaderBoard(Leaderboard, total);
 
 		
-		SaveGameManager.SetLeaderBoardSavedData (Leaderboard._id, temp);
+		SaveGameManager.SetLeaderBoardSavedData (Leaderboard._id, total);
 	}
 	
 	
@@ -423,13 +423,13 @@ public class PlayServiceManager : MonoBehaviour {
 	/// </summary>
 	public static void ACH_UpdateAchievementIncremental(PlayerServiceAchievments ach, int incremental)
 	{
-		int temp = SaveGameManager.GetAchSavedData (ach._id);
+		int total = SaveGameManager.GetAchSavedData (ach._id);
 		
-		print ("Value from save is: " + temp.ToString() + "Should increment: " + incremental.ToString() + " For Achievement: " + ach._name);
-		temp += incremental;
+		print ("Value from save is: " + total.ToString() + "Should increment: " + incremental.ToString() + " For Achievement: " + ach._name);
+		total += incremental;
 		
 
-		SaveGameManager.SetAchSavedData (ach._id, temp);
+		SaveGameManager.SetAchSavedData (ach._id, total);
 	}
 
 	// game center events ==========================
