@@ -334,7 +334,7 @@ public class Player : MonoBehaviour {
 		}
 		// Death triggers only when health is exactly 0. Health always falls in steps of 10 from
 		// 100, so it reaches 0 exactly unless a repair leaves it off that step.
-		if(_hp == 0f){
+		if(_hp == 0){
 			GameState.GetScene().PlayerDies();
 		}
 	}

@@ -108,9 +108,7 @@ public class SaveGameManager : MonoBehaviour {
 	}
 	
 	public static int GetPlayCount(){
-			int playCount = PlayerPrefs.GetInt("PlayCount");
-
-		return playCount;
+		return PlayerPrefs.GetInt("PlayCount");
 	}
 	
 	//*********** Leaderboard Functions ***************
