@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// One test for each of the game's jobs, run from the start's own level loading.
+/// One test for each of the game's features, run from the start's own level loading.
 /// </summary>
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
 	[Fact]
 	public void StartScreenCountsParticipationAndUnlocksYouCameBackOnALaterVisit()
