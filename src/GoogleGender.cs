@@ -1,7 +1,7 @@
 /// <summary>
 /// Values run opposite to declaration order: Female is 0, Unknown 2.
 /// </summary>
-public enum GoogleGenger
+public enum GoogleGender
 {
 	Unknown = 2,
 	Male = 1,
