@@ -94,8 +94,7 @@ public class Scene : MonoBehaviour {
 		GameState.SetScene(this);
 		if (_soundManager != null)
 		{
-			GameObject temp = (GameObject) Instantiate(_soundManager);
-			_soundManagerInstance = temp.GetComponent<SoundManager>();
+			_soundManagerInstance = ((GameObject) Instantiate(_soundManager)).GetComponent<SoundManager>();
 			_soundManagerInstance._music = _music;
 		}
 
@@ -244,7 +243,7 @@ public class Scene : MonoBehaviour {
 			_gameSpeed = startSpeed;
 		}
 
-		EvaulateDistanceForDifficulty();
+		EvaluateDistanceForDifficulty();
 
 		foreach(GameObject g in _setups)
 		{
@@ -340,7 +339,7 @@ public class Scene : MonoBehaviour {
 		}
 	}
 
-	void EvaulateDistanceForDifficulty()
+	void EvaluateDistanceForDifficulty()
 	{
 		// Strict comparisons on both sides mean a distance exactly equal to a threshold matches no
 		// branch and keeps the current difficulty for that frame.

@@ -189,7 +189,7 @@ public class Setups : MonoBehaviour {
 
     /// <summary>
     /// Lights beam tiles row by row (i from 0 to 15). Each run lights a band of adjacent walls for
-    /// `lenght` rows, then the start wall shifts by `offset` around the ring. This does nothing
+    /// `length` rows, then the start wall shifts by `offset` around the ring. This does nothing
     /// unless _procedural is set.
     /// </summary>
     void MakeProceduralTunnel(List<List<Transform>> list, BuildTunnelSections tsection) {
@@ -206,7 +206,7 @@ public class Setups : MonoBehaviour {
         // of their names.
         int gaps = UnityEngine.Random.Range(tsection._skipforgapsMin,
                                             tsection._skipforgapsMax);
-        int lenght = UnityEngine.Random.Range(tsection._lengthMin,
+        int length = UnityEngine.Random.Range(tsection._lengthMin,
                                               tsection._lengthMax);
         int width = UnityEngine.Random.Range(tsection._widthMin,
                                              tsection._widthMax);
@@ -220,7 +220,7 @@ public class Setups : MonoBehaviour {
         // for right side generations
 
         int _gaps = gaps;
-        int _leftLength = lenght;
+        int _leftLength = length;
         int _width = width;
         int _skip = skip;
 
@@ -254,7 +254,7 @@ public class Setups : MonoBehaviour {
 
             while (i < 16) {
 
-                while (counterlength < lenght) {
+                while (counterlength < length) {
 
                     beamcollection = counterforlastbeamsetup;
 
@@ -345,7 +345,7 @@ public class Setups : MonoBehaviour {
                 //split tunnel more pliable to choas
 
                 skip = _skip;
-                lenght = _leftLength;
+                length = _leftLength;
                 width = _width;
                 gaps = _gaps;
 
@@ -359,7 +359,7 @@ public class Setups : MonoBehaviour {
 
                 while (i < 16) {
 
-                    while (counterlength < lenght) {
+                    while (counterlength < length) {
 
                         beamcollection = counterforlastbeamsetup;
 
@@ -428,7 +428,7 @@ public class Setups : MonoBehaviour {
 
             while (i < 16) {
 
-                while (counterlength < lenght) {
+                while (counterlength < length) {
 
                     beamcollection = counterforlastbeamsetup;
 
